@@ -45,10 +45,7 @@ public static class Program
                     PlayerLoop.RunFrame();
                     break;
                 case "press":
-                    Input.SetKey(Key(argument), true);
-                    PlayerLoop.RunFrame();
-                    Input.SetKey(Key(argument), false);
-                    PlayerLoop.RunFrame();
+                    Play("hold " + argument, "release " + argument);
                     break;
                 case "click":
                     Input.objectUnderMouse = argument == null ? null : GameObject.Find(argument) ?? throw new FormatException("no object named " + argument);
