@@ -89,8 +89,7 @@ public class Level
             switches[i].globalVariables = globals;
         }
 
-        // At the origin, so that the door hinges that Cupboard computes in local space stand where the doors are.
-        var cupboardObject = Place("Cupboard", null, 0, 0, 0);
+        var cupboardObject = Place("Cupboard", null, 5, 0, 2);
         cupboardObject.AddComponent<Collider>().size = new Vector3(2, 4, 2);
         cupboard = cupboardObject.AddComponent<Cupboard>();
         cupboard.globalVariables = globals;

@@ -27,7 +27,8 @@ public class Animatronic : MonoBehaviour
         destinationNumber = Random.Range(0, destinations.Length);
         myTransform = GetComponent<Transform>();
         agent = GetComponent<NavMeshAgent>();
-        myDestination = destinations[destinationNumber];
+        myDestination = new GameObject("MonsterDestination").transform;
+        myDestination.position = destinations[destinationNumber].position;
         agent.destination = myDestination.position;
         
     }
@@ -36,8 +37,6 @@ public class Animatronic : MonoBehaviour
     void Update()
     {   
         if (canMonsterSeePlayer == false){
-            // This writes into the transform of a waypoint from destinations, so chasing moves
-            // that waypoint in the scene to the player.
             myDestination.position = new Vector3(player.position.x, player.position.y, player.position.z);
             agent.destination = myDestination.position;
         }
@@ -55,8 +54,6 @@ public class Animatronic : MonoBehaviour
             if (isPlayerFindByMonster == true){
                 //move to random points
                 destinationNumber = Random.Range(0, destinations.Length);
-                // Copies a random waypoint's position into myDestination, which is itself one of
-                // the waypoints, so waypoints drift onto each other over time.
                 myDestination.position = new Vector3(destinations[destinationNumber].position.x, destinations[destinationNumber].position.y, destinations[destinationNumber].position.z);
                 isPlayerFindByMonster = false;
                 agent.destination = myDestination.position;

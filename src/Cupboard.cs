@@ -23,10 +23,10 @@ public class Cupboard : MonoBehaviour
 
     private void Start() {
         isEnded = true;
-        // Hinge pivots sit 0.55 units outward from each door in local space; they are computed
-        // once, so the doors must not be moved before Start.
-        pointDoor1 = new Vector3(door1.localPosition.x + 0.55f, door1.localPosition.y, door1.localPosition.z);
-        pointDoor2 = new Vector3(door2.localPosition.x - 0.55f, door2.localPosition.y, door2.localPosition.z);
+        // Hinge pivots sit 0.55 units outward from each door in local space, taken to world
+        // space; they are computed once, so the doors must not be moved before Start.
+        pointDoor1 = door1.parent.TransformPoint(new Vector3(door1.localPosition.x + 0.55f, door1.localPosition.y, door1.localPosition.z));
+        pointDoor2 = door2.parent.TransformPoint(new Vector3(door2.localPosition.x - 0.55f, door2.localPosition.y, door2.localPosition.z));
     }
 
        private void Update() {
@@ -68,9 +68,9 @@ public class Cupboard : MonoBehaviour
         playerPositionZ = player.position.z;
         maxI = 7f;
         for (var i = 0; i < maxI; i++){
-            // Moves on z toward one unit short of the cupboard centre, always adding the absolute
-            // gap, so the player only ever steps in +z, while the view turns 180 degrees in total.
-            player.position = new Vector3(player.position.x, player.position.y, (Mathf.Abs((cupboard.position.z - 1) - playerPositionZ) / maxI) * (i + 1) + playerPositionZ);
+            // Moves on z toward one unit short of the cupboard centre, while the view turns 180
+            // degrees in total.
+            player.position = new Vector3(player.position.x, player.position.y, (((cupboard.position.z - 1) - playerPositionZ) / maxI) * (i + 1) + playerPositionZ);
             player.GetComponent<Player>().rotX += -180 / maxI;
             yield return new WaitForSeconds(.01f);
         }

@@ -147,6 +147,11 @@ public class JobTests : PlayedLevel
         Assert.Equal(level.cupboard.transform.position.x, body.position.x, 1e-3);
         Assert.Equal(level.cupboard.transform.position.z - 1, body.position.z, 1e-3);
         Assert.Equal(-180, level.player.rotX, 1e-3);
+        // Door1 stands 30 degrees ajar about its hinge, 0.55 beside it, wherever the cupboard is.
+        var hinge = level.cupboard.transform.position + new Vector3(1.05f, 1, -1);
+        var ajar = hinge + Quaternion.AngleAxis(30, Vector3.down) * new Vector3(-0.55f, 0, 0);
+        Assert.Equal(ajar.x, level.cupboard.door1.position.x, 1e-3);
+        Assert.Equal(ajar.z, level.cupboard.door1.position.z, 1e-3);
         Play("click Cupboard", "wait 0.5");
         Assert.False(level.cupboard.playerInCupboard);
         Assert.True(level.globals.canPlayerMove);
@@ -157,6 +162,7 @@ public class JobTests : PlayedLevel
     public void TheMonsterPatrolsWhileTheWallCutsItsEyeLinesAndChasesOnceTheyAreClear()
     {
         var x = level.monster.transform.position.x;
+        var waypoints = level.monster.destinations.Select(waypoint => waypoint.position).ToArray();
         Play("wait 1");
         Assert.Equal(3, level.agent.speed);
         Assert.Contains(level.agent.destination, level.monster.destinations.Select(waypoint => waypoint.position));
@@ -164,6 +170,9 @@ public class JobTests : PlayedLevel
         Play("wait 3");
         Assert.Equal(15, level.agent.speed);
         Assert.Equal(level.player.transform.position, level.agent.destination);
+        // The chase and the arrival at the player leave the waypoints where they were.
+        Play("wait 2");
+        Assert.Equal(waypoints, level.monster.destinations.Select(waypoint => waypoint.position));
     }
 }
 

@@ -87,6 +87,7 @@ namespace UnityEngine
         public Vector3 eulerAngles => rotation.eulerAngles;
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
+        public Vector3 TransformPoint(Vector3 point) => position + rotation * point;
         public void Rotate(float xAngle, float yAngle, float zAngle) => localRotation = localRotation * Quaternion.Euler(xAngle, yAngle, zAngle);
 
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
