@@ -110,10 +110,10 @@ public class Player : MonoBehaviour
 
         if (globalVariables.canPlayerMove == true){
 
-            float z = Input.GetAxisRaw("Horizontal");
-            float y = Input.GetAxisRaw("Vertical");
+            float horizontal = Input.GetAxisRaw("Horizontal");
+            float vertical = Input.GetAxisRaw("Vertical");
 
-            moveDirection = new Vector3 (z, 0, y);
+            moveDirection = new Vector3 (horizontal, 0, vertical);
 
             moveDirection = transform.TransformDirection(moveDirection);
 
@@ -124,7 +124,7 @@ public class Player : MonoBehaviour
                 globalVariables.sprintOn = false;
                 globalVariables.slowWalkingOn = true;
             }
-            else if (Input.GetKey(KeyCode.LeftControl) == true && y > 0){
+            else if (Input.GetKey(KeyCode.LeftControl) == true && vertical > 0){
                 moveDirection *= sprintSpeed;
                 globalVariables.sprintOn = true;
                 globalVariables.slowWalkingOn = false;
@@ -137,7 +137,7 @@ public class Player : MonoBehaviour
 
             playerCharacterController.Move(moveDirection * Time.deltaTime);
 
-            if (z != 0 || y != 0){
+            if (horizontal != 0 || vertical != 0){
                 globalVariables.playerMoving = true;
             }
             else{
