@@ -77,7 +77,7 @@ public class Object : MonoBehaviour
             
         }
         else if (isFlying == true){
-            // Linear lerp from where the pickup started to the moving hand point, with percentsFly
+            // Linear lerp from where the pickup started to the moving hand point, with percentsFlying
             // as 0 to 100 percent.
             tr.position = new Vector3(((itemPlace.position.x - lastPosX) / 100f) * percentsFlying + lastPosX, ((itemPlace.position.y - lastPosY) / 100f) * percentsFlying + lastPosY, ((itemPlace.position.z - lastPosZ) / 100f) * percentsFlying + lastPosZ);
         }

@@ -79,10 +79,10 @@ public class Player : MonoBehaviour
             isLightOn = true;
         }
         if (percents < 100){
-            percents += Time.deltaTime * 200;;
+            percents += Time.deltaTime * 200;
         }
         if (percents > 100){
-            percents = 100;;
+            percents = 100;
         }
 
         if (globalVariables.isLightOn == true){

@@ -47,10 +47,10 @@ public class Switch : MonoBehaviour
     {
 
         if (percents < 100){
-            percents += Time.deltaTime * 200;;
+            percents += Time.deltaTime * 200;
         }
         if (percents > 100){
-            percents = 100;;
+            percents = 100;
         }
 
         if (isOn == false){
